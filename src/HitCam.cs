@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class HitCam : MonoBehaviour {
+	public Vector3 Org;
+	public Vector3 Offset;
+	public Vector3 NewPos;
+	public Vector3 Xpos;
+	public Vector3 Ypos;
+	public Vector3 Zpos;
+	
+	public void UpdatePosition (Transform target) {
+		// Adds 5 units along each of the target's axes to the local position and applies the
+		// result as a world position. An unrotated target gives an offset of (5,5,5).
+		Org = this.transform.localPosition;
+		Xpos = target.transform.right*5;
+		Ypos = target.transform.up*5;
+		Zpos = target.transform.forward*5;
+		
+		Offset = Xpos+Ypos+Zpos;
+		NewPos = Org + Offset;
+		this.transform.position = NewPos;
+		this.transform.LookAt (target);
+	}
+}
