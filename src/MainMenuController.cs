@@ -206,6 +206,7 @@ public class MainMenuController : MonoBehaviour
 
     public void ShowRewardedVideo()
     {
+        StartCoroutine("CallConsoliRewarded", 6);
     }
 
     public void CancelRewardedVideoPopup()

@@ -35,7 +35,7 @@ public class OnEnemyDeadAlternate : MonoBehaviour {
 
 	public void EnemyDead()
 	{
-		StartCoroutine ("WaitForFunction", 0);
+		StartCoroutine ("WaitForFunction", 0f);
 	}
 
 	IEnumerator WaitForFunction(float WaitTime)

@@ -53,7 +53,7 @@ public class PlayerDetected : MonoBehaviour {
 			transform.parent.gameObject.SetActive (false);
 		} 
 		if (visionType == VisionType.Camera) {
-			GameObject.Find ("GameManager").GetComponent<GameManager> ().StartCoroutine ("LevelFailed", 1f);
+			GameObject.Find ("GameManager").GetComponent<GameManager> ().StartCoroutine ("LevelFailed", 1);
 			caughtText.SetActive (true);
 			// Only a camera that is also a walking character has EnemyAI_Alternate to alert; a
 			// fixed camera just shuts its vision off.
@@ -67,7 +67,7 @@ public class PlayerDetected : MonoBehaviour {
 		if (visionType == VisionType.RunOnSight) {
 			// The level still fails two seconds later even while the enemy is running to its
 			// target.
-			GameObject.Find ("GameManager").GetComponent<GameManager> ().StartCoroutine ("LevelFailed", 2f);
+			GameObject.Find ("GameManager").GetComponent<GameManager> ().StartCoroutine ("LevelFailed", 2);
 			if (caughtText) {
 				caughtText.SetActive (true);
 			}

@@ -15,6 +15,7 @@ public class enemyInSight : MonoBehaviour
     void Start()
     {
         playerscript = GetComponentInParent<PlayerScript>();
+        pm = FindObjectOfType<PedestrianManager>();
     }
 
     void OnTriggerEnter(Collider col)

@@ -14,7 +14,7 @@ public class hintLoading : MonoBehaviour {
 	public bool isLinear;
 
 	void Start () {
-
+		StartCoroutine("ShowHints");
 	}
 
 	public System.Collections.IEnumerator ShowHints(){
