@@ -39,11 +39,11 @@ namespace GameHost
                     case "move":
                         var mover = Find(p[1]);
                         if (mover == null) return;
-                        if (p.Length >= 5)
+                        if (p.Length == 5 && p.Skip(2).All(v => float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
                             mover.transform.position = new Vector3(F(p[2]), F(p[3]), F(p[4]));
                         else
                         {
-                            var other = Find(p[2]);
+                            var other = Find(string.Join(" ", p.Skip(2)));
                             if (other != null) mover.transform.position = other.transform.position;
                         }
                         break;

@@ -151,6 +151,7 @@ public class EnemyAI_Alternate : MonoBehaviour
             return;
 
         playerDetected = true;
+        enabled = true;
         if (GetComponent<RunCirclesNavMesh>())
             GetComponent<RunCirclesNavMesh>().enabled = false;
         if (animator)

@@ -20,6 +20,8 @@ namespace UnityEngine
         public string next;
         public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         public List<(float time, string function)> events = new List<(float, string)>();
+        /// <summary>Where the clip holds a bone or carried object while the state plays (local positions).</summary>
+        public List<(Transform bone, Vector3 localPosition)> poses = new List<(Transform, Vector3)>();
     }
 
     public class AnimTransition
@@ -86,10 +88,11 @@ namespace UnityEngine
         {
             floats = new Dictionary<string, float>(floats); ints = new Dictionary<string, int>(ints);
             bools = new Dictionary<string, bool>(bools); triggers = new HashSet<string>();
-            current = new AnimState[0]; times = new float[0];
+            current = new AnimState[0]; times = new float[0]; restPose = new Dictionary<Transform, Vector3>();
             ik = new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float, float)>();
         }
 
+        Dictionary<Transform, Vector3> restPose = new Dictionary<Transform, Vector3>();
         AnimatorController Controller => runtimeAnimatorController as AnimatorController;
 
         public void SetFloat(string name, float v) => floats[name] = v;
@@ -142,8 +145,10 @@ namespace UnityEngine
         {
             var old = current[layer];
             if (old != null) foreach (var b in old.behaviours) b.OnStateExit(this, Info(layer), layer);
+            if (old != null) foreach (var p in old.poses) if (restPose.TryGetValue(p.bone, out var rest)) p.bone.localPosition = rest;
             current[layer] = s;
             times[layer] = 0;
+            foreach (var p in s.poses) { if (!restPose.ContainsKey(p.bone)) restPose[p.bone] = p.bone.localPosition; p.bone.localPosition = p.localPosition; }
             foreach (var b in s.behaviours) b.OnStateEnter(this, Info(layer), layer);
         }
 

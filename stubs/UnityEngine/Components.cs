@@ -41,7 +41,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public class CanvasRenderer : Component
+    public class CanvasRenderer
     {
         float alpha = 1f, from, to, start, duration;
         bool fading, unscaled;
@@ -66,7 +66,7 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public bool raycastTarget = true;
         CanvasRenderer cr;
-        public CanvasRenderer canvasRenderer => cr ??= gameObject.GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
+        public CanvasRenderer canvasRenderer => cr ??= new CanvasRenderer();
         internal override void OnCloned() => cr = null;
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRenderer.Fade(alpha, duration, ignoreTimeScale);
     }
