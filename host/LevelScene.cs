@@ -158,7 +158,7 @@ namespace GameHost
             shoot.events.Add((0.5f, "WeaponFire"));
             var attack = c.AddState("AttackB", 1f, false, "Free Movement");
             attack.behaviours.Add(new MeleeAttack_StateScript { startDamage = 0f, endDamage = 0.5f, allowMovementAt = 0.8f, characterType = MeleeAttack_StateScript.CharacterType.Player });
-            attack.poses.Add((sword.transform, new Vector3(0, 1, 1.2f)));
+            attack.poses.Add((0.1f, sword.transform, new Vector3(0, 1, 1.2f)));
             var thr = c.AddState("Throw", 1f, false, "Free Movement");
             thr.behaviours.Add(new RangeThrowAttack_StateScript { startFire = 0.4f, endFire = 0.5f, allowMovementAt = 0.8f, characterType = RangeThrowAttack_StateScript.CharacterType.Player });
             foreach (var s in new[] { "KnockOutAttack1", "CounterKnockOutAttack1", "CounterKnockOutAttack2" }) c.AddState(s);

@@ -21,7 +21,7 @@ namespace UnityEngine
         public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         public List<(float time, string function)> events = new List<(float, string)>();
         /// <summary>Where the clip holds a bone or carried object while the state plays (local positions).</summary>
-        public List<(Transform bone, Vector3 localPosition)> poses = new List<(Transform, Vector3)>();
+        public List<(float time, Transform bone, Vector3 localPosition)> poses = new List<(float, Transform, Vector3)>();
     }
 
     public class AnimTransition
@@ -148,7 +148,7 @@ namespace UnityEngine
             if (old != null) foreach (var p in old.poses) if (restPose.TryGetValue(p.bone, out var rest)) p.bone.localPosition = rest;
             current[layer] = s;
             times[layer] = 0;
-            foreach (var p in s.poses) { if (!restPose.ContainsKey(p.bone)) restPose[p.bone] = p.bone.localPosition; p.bone.localPosition = p.localPosition; }
+
             foreach (var b in s.behaviours) b.OnStateEnter(this, Info(layer), layer);
         }
 
@@ -186,6 +186,12 @@ namespace UnityEngine
                         if (at > before && at <= times[l] && (st.loop || cycle == 0)) FireEvent(ev.function);
                     }
                 if (current[l] != st) continue;
+                foreach (var p in st.poses)
+                    if (p.time > before && p.time <= times[l])
+                    {
+                        if (!restPose.ContainsKey(p.bone)) restPose[p.bone] = p.bone.localPosition;
+                        p.bone.localPosition = p.localPosition;
+                    }
                 foreach (var b in st.behaviours.ToArray()) b.OnStateUpdate(this, Info(l), l);
                 if (current[l] == st && !st.loop && times[l] >= 1f && st.next != null)
                 {
