@@ -28,6 +28,7 @@ namespace GameHost
             Cameras();
             Pickups();
             Combat();
+            World();
         }
 
         static void Managers()
@@ -108,7 +109,7 @@ namespace GameHost
 
         static GameObject DoorButton(string name)
         {
-            var b = Btn(name, ui.controls, active: false).gameObject;
+            var b = Btn(name, canvas, active: false).gameObject;
             b.Add<CarDoorButton>();
             return b;
         }
@@ -131,7 +132,7 @@ namespace GameHost
             zone.Box(1.5f, true);
             zone.Add<SpecialAttackZoneScript>(s => s.targetTags = new List<string> { "Enemy" });
             var sight = Obj("EnemyInSight", player, 0, 1, 0, layer: IgnoreRaycast);
-            sight.Add<SphereCollider>(s => { s.radius = 15; s.isTrigger = true; });
+            sight.Add<SphereCollider>(s => { s.radius = 25; s.isTrigger = true; });
             sight.Add<enemyInSight>();
             Obj("RayCastOrigin", player, 0, 1, 0.9f);
 
@@ -256,7 +257,7 @@ namespace GameHost
             cam.Add<v3rdPersonCamera>(v => v.target = gm.player.transform);
             gm.player_Cam = cam;
 
-            var car = Obj("CarCamera", null, 0, 3, -6, active: false);
+            var car = Obj("CarCamera", null, 0, 3, -6);
             car.Add<Camera>();
             car.Add<AudioListener>();
             car.Add<EVP.VehicleCameraController>();
