@@ -29,6 +29,7 @@ namespace GameHost
             Pickups();
             Combat();
             World();
+            Missions();
         }
 
         static void Managers()
@@ -269,7 +270,7 @@ namespace GameHost
             mini.Add<Camera>();
             mini.Add<miniCameraScript>(m => m.MiniMapTarget = gm.player.transform);
             mini.Add<Radar>();
-            mini.Add<GUIManager>(g => g.minimapOverlay = Obj("MinimapOverlay", canvas));
+            mini.Add<GUIManager>(g => g.minimapOverlay = Obj("MinimapOverlay", canvas, active: false));
             gm.minimapCam = mini;
 
             var hitCam = Obj("HitCam");

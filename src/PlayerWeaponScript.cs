@@ -54,7 +54,12 @@ public class PlayerWeaponScript : MonoBehaviour
                 // A tag in enemyTags with no matching branch below still uses up the round.
                 if (enemyTags.Contains(hit.collider.tag))
                 {
-                    if (hit.collider.CompareTag("Enemy"))
+                    if (hit.collider.CompareTag("Enemy") && instantiateBullet)
+                    {
+                        GameObject bullet = Instantiate(bulletPrefab, bulletTransform.position, bulletTransform.rotation);
+                        bullet.GetComponentInChildren<Bullet_Fallow>().StartLerp(hit.transform, hit.collider.GetComponent<EnemyAI_Alternate>());
+                    }
+                    else if (hit.collider.CompareTag("Enemy"))
                     {
                         hit.collider.gameObject.GetComponent<EnemyAI_Alternate>().GetHit(damage, true);
                     }

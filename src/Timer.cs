@@ -28,7 +28,7 @@ public class Timer : MonoBehaviour
         if (TimeRemaining <= 0)
         {
             levelFailedEvent.Invoke();
-            StopCoroutine("Timer_");
+            yield break;
         }
         else
             TimeRemaining--;

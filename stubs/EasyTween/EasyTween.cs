@@ -6,12 +6,16 @@ using UnityEngine;
 
 public class EasyTween : MonoBehaviour
 {
+    /// <summary>The animated object; its own when unset.</summary>
+    public Transform rectTransform;
     public float duration = 1f;
     public bool unscaledTime;
     public bool isOpen;
     float closesAt = -1;
 
-    void Awake() => isOpen = gameObject.activeSelf;
+    GameObject Target => rectTransform != null ? rectTransform.gameObject : gameObject;
+
+    void Awake() => isOpen = Target.activeSelf;
 
     public void OpenCloseObjectAnimation()
     {
@@ -19,7 +23,7 @@ public class EasyTween : MonoBehaviour
         {
             isOpen = true;
             closesAt = -1;
-            gameObject.SetActive(true);
+            Target.SetActive(true);
         }
         else
         {
@@ -36,7 +40,7 @@ public class EasyTween : MonoBehaviour
         if (isOpen || closesAt < 0) return true;
         if (Now < closesAt - 1e-4f) return false;
         closesAt = -1;
-        gameObject.SetActive(false);
+        Target.SetActive(false);
         return true;
     }
 
