@@ -72,6 +72,7 @@ public class PlayerDetected : MonoBehaviour {
 				caughtText.SetActive (true);
 			}
 			parentEnemyObject.GetComponent<EnemyAI_Alternate> ().RunToPoint (runOnSightTarget);
+			transform.parent.gameObject.SetActive (false);
 		}
 	}
 

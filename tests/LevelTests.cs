@@ -151,6 +151,20 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void J9_WitnessRunsForTheAlarmAndFailsTheLevel()
+    {
+        Wait(1);
+        Host("move Player 175 0 6", "wait 1");
+        Assert.Equal(Go("AlarmPoint").transform, Get<UnityStandardAssets.Characters.ThirdPerson.AICharacterControl>("Witness").target);
+        Assert.True(Go("Witness").transform.position.z > 1);
+        Assert.False(Go("LevelFailedPanel").activeSelf || Go("Witness/EnemyVision").activeSelf);
+        Wait(2.1f);
+        Assert.True(Go("LevelFailedPanel").activeSelf);
+        Wait(2);
+        Assert.True(Go("LevelFailedPanel").activeSelf);
+    }
+
+    [Fact]
     public void J10_CashPickupCreditsOnceAndCarriesOver()
     {
         Wait(1);

@@ -363,7 +363,6 @@ namespace UnityEngine
         {
             for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
             {
-                if (t.Namespace == "UnityEngine" && t.Assembly == typeof(Engine).Assembly && t != typeof(MonoBehaviour)) { }
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     object v = f.GetValue(c);
