@@ -20,19 +20,16 @@ namespace GameHost
                 r.nma = melee.GetComponent<NavMeshAgent>();
                 r.aicc = melee.GetComponent<AICharacterControl>();
             });
-            var wounded = Label("EnemyWoundedText", ui.InGameUI);
-            wounded.SetActive(false);
+            var wounded = Marker("EnemyWoundedText");
             melee.Add<CheckHealth>(c => { c.HealthOffset = 30; c.HealthEvent.AddListener(() => wounded.SetActive(true)); });
-            var down = Label("EnemyDownText", ui.InGameUI);
-            down.SetActive(false);
+            var down = Marker("EnemyDownText");
             melee.Add<OnEnemyDeadAlternate>(o => o.ThisKilled.AddListener(() => down.SetActive(true)));
 
             var ranged = Enemy("EnemyRanged", 130, 0, true);
             Sleep(ranged);
 
             var cam = Obj("SecurityCamera", null, 160, 2, 0);
-            var caught = Label("CaughtText", ui.InGameUI);
-            caught.SetActive(false);
+            var caught = Marker("CaughtText");
             Vision(cam, "CameraVision", PlayerDetected.VisionType.Camera, 0, 10).caughtText = caught;
 
             var witness = Obj("Witness", null, 175, 0, 0);

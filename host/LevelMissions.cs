@@ -13,20 +13,6 @@ namespace GameHost
     {
         public const int CutsceneLevel = 3;
 
-        static GameObject Marker(string name)
-        {
-            var go = Label(name, ui.InGameUI);
-            go.SetActive(false);
-            return go;
-        }
-
-        static GameObject Zone(string name, float x, float z, float size = 2)
-        {
-            var go = Obj(name, null, x, 0, z, layer: IgnoreRaycast);
-            go.Box(size, true);
-            return go;
-        }
-
         static void Missions()
         {
             // A mission trigger with enable/disable lists, a tweened panel and paged point text.

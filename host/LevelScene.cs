@@ -46,6 +46,22 @@ namespace GameHost
 
         static GameObject Label(string name, GameObject parent, string text = "") => Txt(name, parent, text).gameObject;
 
+        /// <summary>A hidden in-game text that an event shows.</summary>
+        static GameObject Marker(string name)
+        {
+            var go = Label(name, ui.InGameUI);
+            go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>A trigger box on the Ignore Raycast layer.</summary>
+        static GameObject Zone(string name, float x, float z, float size = 2, string tag = "Untagged")
+        {
+            var go = Obj(name, null, x, 0, z, tag: tag, layer: IgnoreRaycast);
+            go.Box(size, true);
+            return go;
+        }
+
         static void Interface()
         {
             canvas = Obj("UIController");

@@ -35,9 +35,8 @@ namespace GameHost
 
         static vHealthItem ShopItem(string name, float x, vHealthItem.ItemType type, float value, float cost, int id, GameObject buy, Text buyText)
         {
-            var go = Obj(name, null, x, 0, 0, layer: IgnoreRaycast);
+            var go = Zone(name, x, 0);
             go.Add<AudioSource>();
-            go.Box(2, true);
             return go.Add<vHealthItem>(i =>
             {
                 i.Item_Type = type; i.value = value; i.item_cost = cost; i.buyid = id; i.noOfBought = 2;
@@ -79,9 +78,7 @@ namespace GameHost
             driver.Add<Animator>(a => a.runtimeAnimatorController = driverController);
             driver.Add<VehiclePlayerAnimator>(v => { v.PlayerBodyMesh = driver.transform; v.IKPoints = ik; v.ikActive = true; });
 
-            var stop = Obj("CarStopZone", null, -230, 0, 0, layer: IgnoreRaycast);
-            stop.Box(4, true);
-            stop.Add<CarStop>(c => c.carDoorButton = ui.ExitCarDoor_UI);
+            Zone("CarStopZone", -230, 0, 4).Add<CarStop>(c => c.carDoorButton = ui.ExitCarDoor_UI);
         }
 
         static void Raft()
@@ -106,8 +103,7 @@ namespace GameHost
                 e.uicontroller = ui; e.gm = gm;
                 e.raftControllers = new[] { rower };
             });
-            var goal = Obj("RaftGoal", null, -300, 0, 30, tag: "LevelCompleteTarget", layer: IgnoreRaycast);
-            goal.Box(4, true);
+            Zone("RaftGoal", -300, 30, 4, "LevelCompleteTarget");
         }
 
         static void Crates()
@@ -119,8 +115,7 @@ namespace GameHost
             var box = Obj("D_Box", null, -410, 0, 2, tag: "Box");
             box.Add<Rigidbody>(r => r.isKinematic = true);
             box.Add<BoxCollider>(b => b.center = new Vector3(0, 0.5f, 0));
-            var delivered = Label("BoxDeliveredText", ui.InGameUI);
-            delivered.SetActive(false);
+            var delivered = Marker("BoxDeliveredText");
             box.Add<ItemOnDead>(i => i.ThisItem.AddListener(() => delivered.SetActive(true)));
 
             var pad = Obj("DropPad", null, -420, 0, 0);
@@ -128,11 +123,8 @@ namespace GameHost
             pad.Add<BoxCollider>(b => b.size = new Vector3(2, 0.2f, 2));
             pad.Add<DropPosition>();
 
-            var zone = Obj("CrateZone", null, -440, 0, 0, layer: IgnoreRaycast);
-            zone.Box(4, true);
-            var done = Label("CratesDoneText", ui.InGameUI);
-            done.SetActive(false);
-            zone.Add<DynamicObjectsZone>(z => { z.Requiredcrates = 1; z.TriggerEnterEvents.AddListener(() => done.SetActive(true)); });
+            var done = Marker("CratesDoneText");
+            Zone("CrateZone", -440, 0, 4).Add<DynamicObjectsZone>(z => { z.Requiredcrates = 1; z.TriggerEnterEvents.AddListener(() => done.SetActive(true)); });
         }
 
         static void Pedestrians()
@@ -152,9 +144,7 @@ namespace GameHost
                 peds[i] = p;
             }
             Obj("PedestrianManager").Add<PedestrianManager>(m => { m.pedestrians = peds; m.nodes = nodes; });
-            var escape = Obj("EscapePoint", null, -512, 0, 12, layer: IgnoreRaycast);
-            escape.Box(1, true);
-            escape.Add<DistanceTrigger>(d => d.LevelFailedEvent.AddListener(() => gm.LevelFailed_Direct(1)));
+            Zone("EscapePoint", -512, 12, 1).Add<DistanceTrigger>(d => d.LevelFailedEvent.AddListener(() => gm.LevelFailed_Direct(1)));
 
             var pool = Obj("TrafficPool", null, -600, 0, 0);
             var traffic = pool.Add<TrafficPool>(t =>
@@ -168,9 +158,7 @@ namespace GameHost
 
         static GameObject Node(string name, float x, float z)
         {
-            var node = Obj(name, null, x, 0, z, tag: "PedestrianNode", layer: IgnoreRaycast);
-            node.Box(1, true);
-            return node;
+            return Zone(name, x, z, 1, "PedestrianNode");
         }
 
         static GameObject TrafficCar(string name, int speed)

@@ -152,13 +152,9 @@ public class EnemyAI_Alternate : MonoBehaviour
 
         playerDetected = true;
         enabled = true;
-        if (GetComponent<RunCirclesNavMesh>())
-            GetComponent<RunCirclesNavMesh>().enabled = false;
         if (animator)
             animator.enabled = true;
-        nma.enabled = true;
-        nma.speed = runSpeed;
-        aicc.enabled = true;
+        Run();
     }
 
     public void RunToPoint(Transform point)
@@ -166,12 +162,20 @@ public class EnemyAI_Alternate : MonoBehaviour
         if (isDead)
             return;
 
+        Run();
+        aicc.target = point;
+    }
+
+    /// <summary>
+    /// Leaves any patrol and gets the agent running.
+    /// </summary>
+    void Run()
+    {
         if (GetComponent<RunCirclesNavMesh>())
             GetComponent<RunCirclesNavMesh>().enabled = false;
         nma.enabled = true;
         nma.speed = runSpeed;
         aicc.enabled = true;
-        aicc.target = point;
     }
 
     /// <summary>

@@ -200,13 +200,13 @@ namespace UnityEngine
                 }
             }
             foreach (var mb in gameObject.GetComponents<MonoBehaviour>())
-                if (mb.enabled) Engine.CallMethod(mb, "OnAnimatorIK", null, false);
+                if (mb.enabled) Engine.CallMethod(mb, "OnAnimatorIK", null);
         }
 
         void FireEvent(string function)
         {
             bool received = false;
-            foreach (var mb in gameObject.GetComponents<MonoBehaviour>()) received |= Engine.CallMethod(mb, function, null, false);
+            foreach (var mb in gameObject.GetComponents<MonoBehaviour>()) received |= Engine.CallMethod(mb, function, null);
             if (!received) Engine.Error($"AnimationEvent '{function}' on {name} has no receiver!");
         }
 

@@ -76,9 +76,7 @@ namespace UnityEngine
             pendingScene = null;
             foreach (var go in objects.ToArray())
                 if (!go.transform.root.gameObject.dontDestroy) Kill(go, false);
-            objects.RemoveAll(o => o.destroyed);
-            coroutines.RemoveAll(c => c.owner.destroyed);
-            invokes.RemoveAll(i => i.mb.destroyed);
+            Sweep();
             Physics.contacts.Clear();
             Application.loadedLevel = index;
             live = false;
@@ -98,8 +96,8 @@ namespace UnityEngine
         }
         static void WakeBehaviour(Behaviour b)
         {
-            if (!b.awoken) { b.awoken = true; if (b is MonoBehaviour m) CallMethod(m, "Awake", null, false); }
-            if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy && b is MonoBehaviour mb) CallMethod(mb, "OnEnable", null, false);
+            if (!b.awoken) { b.awoken = true; if (b is MonoBehaviour m) CallMethod(m, "Awake", null); }
+            if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy && b is MonoBehaviour mb) CallMethod(mb, "OnEnable", null);
         }
         static IEnumerable<GameObject> ActiveSubtree(GameObject go)
         {
@@ -115,21 +113,21 @@ namespace UnityEngine
         internal static void Deactivating(GameObject go)
         {
             if (!go.InScene) return;
+            var stopped = new HashSet<MonoBehaviour>();
             foreach (var g in ActiveSubtree(go).ToArray())
-            {
                 foreach (var c in g.components.ToArray())
                     if (c is MonoBehaviour mb && !mb.destroyed)
                     {
-                        if (live && mb.enabled && mb.awoken) CallMethod(mb, "OnDisable", null, false);
-                        coroutines.RemoveAll(co => co.owner == mb);
+                        if (live && mb.enabled && mb.awoken) CallMethod(mb, "OnDisable", null);
+                        stopped.Add(mb);
                     }
-            }
+            coroutines.RemoveAll(co => stopped.Contains(co.owner));
         }
         internal static void EnabledChanged(Behaviour b, bool value)
         {
             if (!live || b.gameObject == null || !b.gameObject.activeInHierarchy || !b.gameObject.InScene) return;
             if (value) WakeBehaviour(b);
-            else if (b is MonoBehaviour mb && mb.awoken) CallMethod(mb, "OnDisable", null, false);
+            else if (b is MonoBehaviour mb && mb.awoken) CallMethod(mb, "OnDisable", null);
         }
         internal static void ComponentAdded(Component c)
         {
@@ -148,7 +146,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message on one behaviour, with or without its argument; logs what it throws.</summary>
-        internal static bool CallMethod(MonoBehaviour mb, string name, object arg, bool explicitArg)
+        internal static bool CallMethod(MonoBehaviour mb, string name, object arg)
         {
             var ms = Methods(mb.GetType(), name);
             if (ms.Length == 0) return false;
@@ -162,7 +160,7 @@ namespace UnityEngine
                 Error($"Failed to call function {name} of class {mb.GetType().Name}: the argument does not fit {m}");
                 return true;
             }
-            Run(() =>
+            Guard(() =>
             {
                 object r = m.Invoke(mb, args);
                 if (r is IEnumerator e && (name == "Start" || name == "OnTriggerEnter" || name == "OnCollisionEnter")) StartCoroutine(mb, e, null);
@@ -170,7 +168,7 @@ namespace UnityEngine
             return true;
         }
 
-        public static void Run(Action a)
+        public static void Guard(Action a)
         {
             try { a(); }
             catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
@@ -190,7 +188,7 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 foreach (var c in go.components.ToArray())
                     if (c is MonoBehaviour mb && !mb.destroyed && mb.enabled && mb.started && go.activeInHierarchy)
-                        CallMethod(mb, message, null, false);
+                        CallMethod(mb, message, null);
             }
         }
 
@@ -212,7 +210,7 @@ namespace UnityEngine
                 args = new[] { value };
             }
             IEnumerator e = null;
-            Run(() => e = (IEnumerator)m.Invoke(mb, args));
+            Guard(() => e = (IEnumerator)m.Invoke(mb, args));
             return e == null ? null : StartCoroutine(mb, e, name);
         }
 
@@ -238,7 +236,7 @@ namespace UnityEngine
                 if (!coroutines.Contains(co)) { co.done = true; return; }
                 var top = co.stack.Peek();
                 bool more = false;
-                Run(() => more = top.MoveNext());
+                Guard(() => more = top.MoveNext());
                 if (co.done || !coroutines.Contains(co)) { co.done = true; return; }
                 if (!more)
                 {
@@ -290,11 +288,11 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj is null || obj.destroyed) return;
-            if (obj is GameObject go) { Kill(go, true); objects.Remove(go); }
+            if (obj is GameObject go) { Kill(go, true); Sweep(); }
             else if (obj is Transform) Error("Destroying the transform component is not permitted.");
             else if (obj is Component c)
             {
-                if (live && c is MonoBehaviour mb && mb.enabled && mb.awoken && c.gameObject.activeInHierarchy) CallMethod(mb, "OnDisable", null, false);
+                if (live && c is MonoBehaviour mb && mb.enabled && mb.awoken && c.gameObject.activeInHierarchy) CallMethod(mb, "OnDisable", null);
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 coroutines.RemoveAll(co => co.owner == c);
@@ -309,12 +307,15 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToArray()) Kill(child.gameObject, false);
             go.transform.parent?.children.Remove(go.transform);
             go.destroyed = true;
-            foreach (var c in go.components)
-            {
-                c.destroyed = true;
-                coroutines.RemoveAll(co => co.owner == c);
-                invokes.RemoveAll(i => i.mb == c);
-            }
+            foreach (var c in go.components) c.destroyed = true;
+        }
+
+        /// <summary>Drops what destroyed objects left behind: the objects, their coroutines and Invokes.</summary>
+        static void Sweep()
+        {
+            objects.RemoveAll(o => o.destroyed);
+            coroutines.RemoveAll(c => c.owner.destroyed);
+            invokes.RemoveAll(i => i.mb.destroyed);
         }
 
         internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
@@ -395,7 +396,7 @@ namespace UnityEngine
                 if (!go.destroyed && go.activeInHierarchy && go.InScene)
                     foreach (var c in go.components.ToArray())
                         if (c is MonoBehaviour mb && !mb.destroyed && !mb.started && mb.awoken && mb.enabled && go.activeInHierarchy)
-                        { mb.started = true; CallMethod(mb, "Start", null, false); }
+                        { mb.started = true; CallMethod(mb, "Start", null); }
 
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
@@ -411,7 +412,7 @@ namespace UnityEngine
             foreach (var p in invokes.Where(p => Time.time >= p.at - 1e-4f).ToArray())
             {
                 invokes.Remove(p);
-                if (!p.mb.destroyed) CallMethod(p.mb, p.name, null, false);
+                if (!p.mb.destroyed) CallMethod(p.mb, p.name, null);
             }
             foreach (var co in coroutines.ToArray())
                 if (!co.done && coroutines.Contains(co) && Ready(co)) Step(co);
@@ -419,7 +420,7 @@ namespace UnityEngine
                 if (!go.destroyed && go.activeInHierarchy && go.InScene)
                     foreach (var c in go.components.ToArray())
                     {
-                        if (c is Animator a && a.enabled && !a.destroyed) Run(() => a.Tick(Time.deltaTime));
+                        if (c is Animator a && a.enabled && !a.destroyed) Guard(() => a.Tick(Time.deltaTime));
                         else if (c is AI.NavMeshAgent n && n.enabled && !n.destroyed) n.Tick(Time.deltaTime);
                     }
             Broadcast("LateUpdate");

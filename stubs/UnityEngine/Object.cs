@@ -167,7 +167,7 @@ namespace UnityEngine
             bool received = false;
             foreach (var c in components.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed)
-                    received |= Engine.CallMethod(mb, methodName, value, true);
+                    received |= Engine.CallMethod(mb, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Engine.Error($"SendMessage {methodName} has no receiver!");
         }
@@ -270,7 +270,7 @@ namespace UnityEngine
             p?.children.Add(this);
             if (worldPositionStays) { position = pos; rotation = rot; }
             bool isActive = gameObject.activeInHierarchy;
-            if (wasActive && !isActive) { gameObject.activeSelfValue = false; Engine.Deactivating(gameObject); gameObject.activeSelfValue = true; }
+            if (wasActive && !isActive) Engine.Deactivating(gameObject);
             else if (!wasActive && isActive) Engine.Activated(gameObject);
         }
 

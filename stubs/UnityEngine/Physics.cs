@@ -173,7 +173,7 @@ namespace UnityEngine
         static void Send(GameObject go, string message, object arg)
         {
             foreach (var c in go.components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed && mb.enabled && go.activeInHierarchy) Engine.CallMethod(mb, message, arg, true);
+                if (c is MonoBehaviour mb && !mb.destroyed && mb.enabled && go.activeInHierarchy) Engine.CallMethod(mb, message, arg);
         }
 
         static bool Cast(Vector3 origin, Vector3 direction, float radius, out RaycastHit hit, float maxDistance)
