@@ -1,5 +1,6 @@
 // Compact helpers the scene builders use to make objects, components, UI and placeholders.
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -49,6 +50,10 @@ namespace GameHost
         {
             return go.Add<BoxCollider>(b => { b.size = Vector3.one * size; b.isTrigger = trigger; });
         }
+
+        /// <summary>Sets a private [SerializeField], as the scene file holds it.</summary>
+        public static void Serialize(this Component c, string field, object value) =>
+            c.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(c, value);
 
         /// <summary>Missing art: blank placeholders.</summary>
         public static AudioClip Clip(string name, float length = 0.5f) => AudioClip.Create(name, length);

@@ -13,6 +13,8 @@ namespace GameHost
     {
         public static void Execute(string line, Func<bool> quit = null)
         {
+            int comment = line.IndexOf(" #");
+            if (comment >= 0) line = line.Substring(0, comment);
             string[] p = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (p.Length == 0 || p[0].StartsWith("#")) return;
             try

@@ -23,7 +23,7 @@ namespace GameHost
             var wounded = Marker("EnemyWoundedText");
             melee.Add<CheckHealth>(c => { c.HealthOffset = 30; c.HealthEvent.AddListener(() => wounded.SetActive(true)); });
             var down = Marker("EnemyDownText");
-            melee.Add<OnEnemyDeadAlternate>(o => o.ThisKilled.AddListener(() => down.SetActive(true)));
+            melee.GetComponent<OnEnemyDeadAlternate>().ThisKilled.AddListener(() => down.SetActive(true));
 
             var ranged = Enemy("EnemyRanged", 130, 0, true);
             Sleep(ranged);
@@ -81,6 +81,7 @@ namespace GameHost
                     r.enemyTags = new List<string> { "Player" };
                 });
             }
+            go.Add<OnEnemyDeadAlternate>();
             Vision(go, "FrontVision", PlayerDetected.VisionType.FrontVision, 6, 10);
             Vision(go, "RearVision", PlayerDetected.VisionType.RearVision, -2, 3);
             return go;

@@ -1,5 +1,6 @@
 // The level's missions and set pieces, cutscenes and camera effects, wired as the scene's
-// inspector events would be. Level 3 is the one that opens with intro cutscenes.
+// inspector events would be. Level 3 is the one that opens with intro cutscenes; level 2 holds the
+// police set piece.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
@@ -12,6 +13,7 @@ namespace GameHost
     public static partial class LevelScene
     {
         public const int CutsceneLevel = 3;
+        public const int PoliceLevel = 2;
 
         static void Missions()
         {
@@ -87,22 +89,7 @@ namespace GameHost
             truck.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
             truck.Add<TruckExplode>(t => { t.TimeToWait = 1; t.Fire = Obj("TruckFire", truck, active: false); });
 
-            var police = new PoliceRandomFire[4];
-            for (int i = 0; i < 4; i++)
-            {
-                var cop = Obj("Police" + (i + 1), null, 440 + 3 * i, 0, 0);
-                var c = new AnimatorController();
-                c.AddState("Fire", 0.5f).events.Add((0.5f, "WeaponFire"));
-                c.AddState("Die", 1f, false);
-                c.AddState("Breathing_idle");
-                cop.Add<Animator>(a => a.runtimeAnimatorController = c);
-                police[i] = cop.Add<PoliceRandomFire>(p =>
-                {
-                    p.Muzzle = Obj("Police" + (i + 1) + "Muzzle", cop, active: false);
-                    p.LevelFailedEvent.AddListener(() => gm.LevelFailed_Direct(1));
-                });
-            }
-            Go<OnEnemyDeadAlternate>("EnemyMelee").AllKilled.AddListener(() => { foreach (var p in police) p.AllEnemiesDead(); });
+            if (Application.loadedLevel == PoliceLevel) Police();
 
             // City and club, the club's dancers and its entrance.
             var city = Obj("City");
@@ -257,6 +244,29 @@ namespace GameHost
             csm.cutscenes_Texts_Black = new[] { Label("BlackText1", canvas) };
             csm.cutscenes_Texts_Black[0].SetActive(false);
             csm.cutscenes_Texts_Cam = new[] { Panel("CamText1", canvas), Panel("CamText2", canvas) };
+        }
+
+        /// <summary>Four officers who fall one by one and fail the level at the fourth, unless the
+        /// level's enemies are all dead first.</summary>
+        static void Police()
+        {
+            var police = new PoliceRandomFire[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var cop = Obj("Police" + (i + 1), null, 440 + 3 * i, 0, 0);
+                var c = new AnimatorController();
+                c.AddState("Fire", 0.5f).events.Add((0.5f, "WeaponFire"));
+                c.AddState("Die", 1f, false);
+                c.AddState("Breathing_idle");
+                cop.Add<Animator>(a => a.runtimeAnimatorController = c);
+                police[i] = cop.Add<PoliceRandomFire>(p =>
+                {
+                    p.Muzzle = Obj("Police" + (i + 1) + "Muzzle", cop, active: false);
+                    p.LevelFailedEvent.AddListener(() => gm.LevelFailed_Direct(1));
+                });
+            }
+            foreach (var enemy in new[] { "EnemyMelee", "EnemyRanged", "Target" })
+                Go<OnEnemyDeadAlternate>(enemy).AllKilled.AddListener(() => { foreach (var p in police) p.AllEnemiesDead(); });
         }
     }
 }

@@ -278,7 +278,7 @@ namespace GameHost
             car.Add<Camera>();
             car.Add<AudioListener>();
             car.Add<EVP.VehicleCameraController>();
-            car.Add<UnityStandardAssets.Utility.SmoothFollow>(s => s.enabled = false);
+            car.Add<UnityStandardAssets.Utility.SmoothFollow>(s => { s.enabled = false; s.Serialize("rotationDamping", 3f); s.Serialize("heightDamping", 2f); });
             gm.car_Cam = car;
 
             var mini = Obj("MinimapCamera", cam, 0, 0, 15);

@@ -26,10 +26,14 @@ namespace GameHost
             var buy = Btn("BuyButton", canvas, active: false).gameObject;
             var buyText = Txt("BuyText", buy);
             var hud = Go<vHUDController>("HUD").gameObject;
-            ShopItem("HealthItem", -100, vHealthItem.ItemType.Health, 25, 50, 0, buy, buyText).hud = hud;
+            var health = ShopItem("HealthItem", -100, vHealthItem.ItemType.Health, 25, 50, 0, buy, buyText);
+            health.hud = hud;
+            var enough = Marker("HealthBoughtText");
+            health.NoOfBought.AddListener(() => enough.SetActive(true));
             ShopItem("LockPickItem", -110, vHealthItem.ItemType.LockPick, 1, 100, 0, buy, buyText);
             ShopItem("melee_SwordItem", -120, vHealthItem.ItemType.MeleeWeapon, 0, 200, 1, buy, buyText);
             ShopItem("throwable_GrenadeItem", -130, vHealthItem.ItemType.ThrowWeapon, 0, 150, 1, buy, buyText);
+            ShopItem("throwable_SmokeBombItem", -150, vHealthItem.ItemType.ThrowWeapon, 0, 100, 2, buy, buyText);
             ShopItem("ranged_PistolItem", -140, vHealthItem.ItemType.RangedWeapon, 0, 300, 0, buy, buyText);
         }
 
@@ -90,7 +94,7 @@ namespace GameHost
             Obj("CameraFollowTransform", raft, 0, 2, -4);
             var rower = Obj("RaftRower", raft, 0, 0.5f, 0, active: false);
             rower.Add<Animator>();
-            var stick = Obj("LeftStick", canvas).Add<TouchController>();
+            var stick = Obj("LeftStick", canvas, active: false).Add<TouchController>();
             raft.Add<RaftController>(r =>
             {
                 r.leftStick = stick; r.player = rower;
@@ -102,6 +106,10 @@ namespace GameHost
             {
                 e.uicontroller = ui; e.gm = gm;
                 e.raftControllers = new[] { rower };
+                e.enabledObjects_Enter = new[] { ui.ExitCarDoor_UI, stick.gameObject, gm.car_Cam };
+                e.disabledObjects_Enter = new[] { ui.controls, ui.EnterCarDoor_UI };
+                e.enabledObjects_Exit = new[] { ui.controls };
+                e.disabledObjects_Exit = new[] { ui.ExitCarDoor_UI, stick.gameObject, gm.car_Cam };
             });
             Zone("RaftGoal", -300, 30, 4, "LevelCompleteTarget");
         }

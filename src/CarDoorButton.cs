@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Button handler for entering, leaving and unlocking a car whose target is set by EnterCar
-/// triggers.
+/// Button handler for entering, leaving and unlocking a car or raft whose target is set by EnterCar
+/// and EnterRaft triggers.
 /// </summary>
 public class CarDoorButton : MonoBehaviour {
 
@@ -23,6 +23,9 @@ public class CarDoorButton : MonoBehaviour {
 		} else if(val == false) {
 			currentCar = gm.currentCar;
 		}
+		if (currentCar.GetComponent<EnterRaft>())
+			currentCar.GetComponent<EnterRaft>().EnterExitRaft(val);
+		else
 	    currentCar.GetComponent<EnterCar>().EnterExitCar(val);
     }
 	

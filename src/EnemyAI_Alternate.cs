@@ -46,6 +46,15 @@ public class EnemyAI_Alternate : MonoBehaviour
         if (isDead || !playerDetected)
             return;
 
+        // A takedown (PlayerScript) destroys the AICharacterControl: the enemy acts no more.
+        if (!aicc)
+        {
+            if (rangedWeapons)
+                rangedWeapons.StopAllCoroutines();
+            enabled = false;
+            return;
+        }
+
         GameObject player = GameManager.GM.player;
         if (!player || !player.activeInHierarchy)
             return;
@@ -183,7 +192,7 @@ public class EnemyAI_Alternate : MonoBehaviour
     /// </summary>
     public void SetMeleeHittingTrue()
     {
-        if (meleeHitting || isDead)
+        if (meleeHitting || isDead || !aicc)
             return;
 
         meleeHitting = true;

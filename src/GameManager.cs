@@ -295,6 +295,7 @@ public class GameManager : MonoBehaviour
     public IEnumerator LevelComplete(int delay)
     {
         yield return new WaitForSeconds(delay);
+        if (levelFinished) yield break;
         player.GetComponent<vThirdPersonMotor>().timeScale = 0;
         minimapCam.SetActive(false);
         uicontroller.LevelComplete();
@@ -304,6 +305,7 @@ public class GameManager : MonoBehaviour
     public IEnumerator LevelFailed(int delay)
     {
         yield return new WaitForSeconds(delay);
+        if (levelFinished) yield break;
         // Falls back to pausing the whole game when the player object is gone, for example after
         // being destroyed.
         if (player)
@@ -414,9 +416,11 @@ public class GameManager : MonoBehaviour
     public bool playerInClub;
     public GameObject[] ClubNpc;
 
+    private Coroutine dragRamp;
+
     public void stopCar()
     {
-        StartCoroutine(increaseDrag());
+        dragRamp = StartCoroutine(increaseDrag());
     }
 
     /// <summary>
@@ -440,9 +444,7 @@ public class GameManager : MonoBehaviour
 
     public void decreaseDrag()
     {
-        // Passes a new iterator rather than the running one, so a ramp already in progress is not
-        // stopped and can raise drag again after this reset.
-        StopCoroutine(increaseDrag());
+        if (dragRamp != null) StopCoroutine(dragRamp);
         if (currentCar != null)
             currentCar.transform.parent.GetComponent<Rigidbody>().drag =0 ;
     }

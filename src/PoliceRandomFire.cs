@@ -5,7 +5,7 @@ public class PoliceRandomFire : MonoBehaviour {
 	Animator anim;
 	public int dieTime;
 	/// <summary>
-	/// Static and never reset here, so it counts deaths across all instances.
+	/// Static, so it counts deaths across all instances; reset when the officers start.
 	/// </summary>
 	public static int NoOfPoliceKilled;
 	public bool isDead;
@@ -16,6 +16,7 @@ public class PoliceRandomFire : MonoBehaviour {
 	Coroutine speedRoutine, waitRoutine;
     void Start () 
 	{
+		NoOfPoliceKilled = 0;
 		// The int overload excludes the max, so death comes after 100–179 s.
 		dieTime = Random.Range (100, 180);
 		anim = GetComponent <Animator>();

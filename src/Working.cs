@@ -70,6 +70,7 @@ public class Working : MonoBehaviour {
 
 	void OnTriggerExit(Collider col) {
 		if (col.gameObject.tag == "Player") {
+			UC.Btn_Bomb_Up();
 			UC.Btn_Bomb.SetActive (false);
 			isTriggered = false;
 		}

@@ -13,7 +13,7 @@ public class hintLoading : MonoBehaviour {
 	public int hintsIndex;
 	public bool isLinear;
 
-	void Start () {
+	void OnEnable () {
 		StartCoroutine("ShowHints");
 	}
 

@@ -21,9 +21,8 @@ public class CombatTests : GameTest
     /// <summary>Crouched, so the rear vision doesn't notice; facing +z.</summary>
     static void Sneak(float x, float z)
     {
-        Get<vTopDownController>("Player").crouch = true;
         Go("Player").transform.eulerAngles = Vector3.zero;
-        Host($"move Player {x} 0 {z}", "wait 0.3");
+        Host("key C", $"move Player {x} 0 {z}", "wait 0.3");
     }
 
     [Fact]
@@ -105,8 +104,8 @@ public class CombatTests : GameTest
     [Fact]
     public void J16_GrenadeBlastsAndSmokeBombResetsDetection()
     {
-        Player.ThrowWeaponPrefabs[1].isAvailable = true;
-        Player.ThrowWeaponPrefabs[2].isAvailable = true;
+        Host("move Player throwable_GrenadeItem", "wait 0.1", "send GameManager UseItem");
+        Host("move Player throwable_SmokeBombItem", "wait 0.1", "send GameManager UseItem");
         Host("send GameManager SwitchThrowableWeapon", "send GameManager SwitchThrowableWeapon");
         Sneak(130, -9);
         Host("send GameManager Throw", "wait 2");
@@ -166,13 +165,16 @@ public class CombatTests : GameTest
     [Fact]
     public void J18_CounterFromTheFront()
     {
-        Go("Player").transform.eulerAngles = new Vector3(0, 180, 0);
-        Host("move Player 130 0 1.5", "wait 0.1");
+        Host("move Player 100 0 -13", "wait 9");
+        Assert.True(Get<vTopDownController>("Player").currentHealth < 100);
         Host("send GameManager SpecialAttack", "wait 0.1");
-        Assert.True(Get<Animator>("EnemyRanged").GetCurrentAnimatorStateInfo(0).IsName("GetCounterKnockOutAnim1"));
+        Assert.True(Get<Animator>("EnemyMelee").GetCurrentAnimatorStateInfo(0).IsName("GetCounterKnockOutAnim1"));
         Assert.True(Get<Animator>("Player").GetCurrentAnimatorStateInfo(0).IsName("CounterKnockOutAttack1"));
+        float health = Get<vTopDownController>("Player").currentHealth;
         Wait(3);
         Assert.True(Get<vTopDownController>("Player").receiveLeftStickInput);
+        Wait(5);
+        Assert.Equal(health, Get<vTopDownController>("Player").currentHealth);
     }
 
     [Fact]
@@ -194,8 +196,7 @@ public class CombatTests : GameTest
     {
         Sneak(130, -2);
         Assert.False(Get<EnemyAI_Alternate>("EnemyRanged").playerDetected);
-        Get<vTopDownController>("Player").crouch = false;
-        Wait(0.1f);
+        Host("key C", "wait 0.1");
         Assert.True(Get<EnemyAI_Alternate>("EnemyRanged").playerDetected);
         Assert.False(Go("EnemyRanged/EnemyVision").activeSelf);
     }
@@ -203,7 +204,6 @@ public class CombatTests : GameTest
     [Fact]
     public void J20_GunmanFiresBurstsThenCoolsDown()
     {
-        Get<vTopDownController>("Player").crouch = false;
         Go("Player").transform.eulerAngles = new Vector3(0, 180, 0);
         Host("move Player 130 0 8", "wait 1.5");
         Assert.True(Get<EnemyAI_Alternate>("EnemyRanged").playerDetected);

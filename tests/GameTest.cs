@@ -23,7 +23,6 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.DeleteAll();
         MainMenuController.selectionshow = false;
         MainMenuController.ShowRateUs = true;
-        PoliceRandomFire.NoOfPoliceKilled = 0;
         Working.isWorking = false;
         DropPosition.isDropPosition = false;
     }

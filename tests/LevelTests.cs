@@ -79,6 +79,8 @@ public class LevelTests : GameTest
         Assert.True(Go("LevelRateUsPanel").activeSelf);
         Assert.Equal(2, PlayerPrefs.GetInt("LevelsUnlocked"));
         Assert.Contains("ShowInterstitial 4", output);
+        Host("send GameManager LevelFailed_Direct 0", "wait 0.1");
+        Assert.False(Go("LevelFailedPanel").activeSelf);
         Host("send UIController LoadNextLevel", "wait 10.9");
         Assert.Equal(1, Application.loadedLevel);
         Wait(0.3f);
@@ -238,9 +240,9 @@ public class LevelTests : GameTest
         var radar = Get<Radar>("MinimapCamera");
         Assert.Equal(2, radar.radarObjects.Count);
         Assert.Equal(60f, radar.offsets[radar.radarObjects.IndexOf(Go("EnemyMelee"))].x, 1);
-        Get<EnemyAI_Alternate>("EnemyMelee").GetHit(100, true);
+        Get<EnemyAI_Alternate>("EnemyRanged").GetHit(100, true);
         Wait(0.1f);
-        Assert.DoesNotContain(Go("EnemyMelee"), radar.radarObjects);
+        Assert.DoesNotContain(Go("EnemyRanged"), radar.radarObjects);
         Assert.Single(radar.offsets);
     }
 

@@ -26,8 +26,10 @@ public class MenuTests : GameTest
         Go("MainMenu").SetActive(true);
         Wait(3.1f);
         Assert.Equal("Crouch to sneak behind guards.", Get<Text>("HintText").text);
+        Go("MenuLoading").SetActive(false);
+        Go("MenuLoading").SetActive(true);
         Wait(3);
-        Assert.Equal("Buy lock picks to open locked cars.", Get<Text>("HintText").text);
+        Assert.Equal("Throw a smoke bomb to lose the guards.", Get<Text>("HintText").text);
         Assert.NotEqual(0f, Go("Spinner").transform.localEulerAngles.z);
     }
 

@@ -109,6 +109,8 @@ public class MissionTests : GameTest
         Go("MissionTimer").SetActive(true);
         Host("move Player BombSpot", "wait 0.1");
         Assert.True(Go("Btn_Bomb").activeSelf);
+        Host("send UIController Btn_Bomb_Down", "move Player 0 0 0", "wait 0.1", "move Player BombSpot", "wait 1");
+        Assert.True(Get<Image>("ProgressFill").fillAmount < 0.05f);
         Host("send UIController Btn_Bomb_Down", "wait 2");
         Assert.True(Get<Image>("ProgressFill").fillAmount > 0.3f);
         Host("send UIController Btn_Bomb_Up", "wait 1", "send UIController Btn_Bomb_Down", "wait 4");
@@ -173,17 +175,24 @@ public class MissionTests : GameTest
     [InlineData(3, false)]
     public void J25_PoliceFailTheLevelOnlyAtTheFourthDeath(int dying, bool fails)
     {
+        Assert.Null(GameObject.Find("Police1"));
+        Load(GameHost.LevelScene.PoliceLevel);
         for (int i = dying + 1; i <= 4; i++) Go("Police" + i).SetActive(false);
         Wait(182);
         Assert.True(Get<PoliceRandomFire>("Police1").isDead);
         Assert.Equal(dying, PoliceRandomFire.NoOfPoliceKilled);
         Assert.Equal(fails, Go("LevelFailedPanel").activeSelf);
+        Host("send UIController Restart", "wait 182");
+        Assert.True(Go("LevelFailedPanel").activeSelf);
     }
 
     [Fact]
     public void J25_PoliceStopWhenAllEnemiesAreDead()
     {
-        Get<OnEnemyDeadAlternate>("EnemyMelee").AllKilled.Invoke();
+        Load(GameHost.LevelScene.PoliceLevel);
+        Get<EnemyAI_Alternate>("EnemyMelee").GetHit(100, true);
+        Get<TargetPractice>("Target").TargetHit();
+        Get<EnemyAI_Alternate>("EnemyRanged").GetHit(100, true);
         Wait(182);
         Assert.Equal(0, PoliceRandomFire.NoOfPoliceKilled);
         Assert.True(Get<Animator>("Police1").GetCurrentAnimatorStateInfo(0).IsName("Breathing_idle"));
@@ -204,8 +213,9 @@ public class MissionTests : GameTest
         Load(1);
         Host("move Player FireShotTrigger", "wait 0.1", "send FireShotCutscene strangle", "wait 0.3");
         Assert.True(Get<Animator>("CutsceneEnemy").GetCurrentAnimatorStateInfo(0).IsName("Strangle"));
-        Wait(5);
+        string output = Host("wait 12");
         Assert.True(Go("LevelFailedPanel").activeSelf);
+        Assert.Equal(2, output.Split("ShowInterstitial 5").Length);
     }
 
     [Fact]
@@ -214,8 +224,7 @@ public class MissionTests : GameTest
         PlayerPrefs.SetInt("Rifle", 1);
         PlayerPrefs.SetInt("Rifle roundLeft", 30);
         Load(1);
-        Get<Invector.CharacterController.vTopDownController>("Player").crouch = true;
-        Host("send GameManager SwitchRangedWeapon", "move Player 130 0 -6", "wait 0.3", "send GameManager Firing", "wait 0.2", "send GameManager StopFiring");
+        Host("key C", "send GameManager SwitchRangedWeapon", "move Player 130 0 -6", "wait 0.3", "send GameManager Firing", "wait 0.2", "send GameManager StopFiring");
         Assert.False(Go("PlayerCamera").activeSelf);
         Assert.Equal(0.001f, Get<vThirdPersonMotor>("Player").timeScale, 4);
         Wait(0.5f);

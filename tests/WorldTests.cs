@@ -37,17 +37,14 @@ public class WorldTests : GameTest
     [Fact]
     public void J11_HealthOnlyBelowMaxAndCountedPurchases()
     {
-        int bought = 0;
-        Host("move Player HealthItem", "wait 0.1");
-        GM.currentItem.NoOfBought.AddListener(() => bought++);
-        Host("send GameManager UseItem");
+        Host("move Player HealthItem", "wait 0.1", "send GameManager UseItem");
         Assert.Equal(500f, GM.cashEarned);
         Get<vTopDownController>("Player").CustomDamage(60);
         Host("send GameManager UseItem", "wait 1.1", "send GameManager UseItem");
         Assert.Equal(90f, Get<vTopDownController>("Player").currentHealth);
         Assert.Equal("90", Get<Text>("HealthText").text);
         Assert.Equal(400f, GM.cashEarned);
-        Assert.Equal(1, bought);
+        Assert.True(Go("HealthBoughtText").activeSelf);
     }
 
     [Fact]
@@ -91,6 +88,9 @@ public class WorldTests : GameTest
         Assert.Equal(0, GM.lockpickCount);
         Assert.False(Go("LockPick_UI").activeSelf);
         Assert.True(Get<Button>("EnterCarDoor_UI").interactable);
+        GM.AddLockPick(1);
+        Host("send LockPick_UI PickCarLock");
+        Assert.Equal(1, GM.lockpickCount);
     }
 
     [Fact]
@@ -112,6 +112,7 @@ public class WorldTests : GameTest
         Wait(1);
         Assert.True(Get<Rigidbody>("Car").drag >= 4);
         GM.decreaseDrag();
+        Wait(1);
         Assert.Equal(0f, Get<Rigidbody>("Car").drag);
 
         Host("send ExitCarDoor_UI enterexit false", "wait 2");
@@ -127,8 +128,10 @@ public class WorldTests : GameTest
     {
         Host("move Player RaftDoor", "wait 0.1");
         Assert.True(Go("EnterCarDoor_UI").activeSelf);
-        Host("send RaftDoor EnterExitRaft true", "wait 1");
+        Host("send EnterCarDoor_UI enterexit true", "wait 1");
         Assert.False(Go("Player").activeSelf);
+        Assert.True(Go("ExitCarDoor_UI").activeSelf && Go("LeftStick").activeSelf);
+        Assert.False(Go("Controls").activeSelf || Go("EnterCarDoor_UI").activeSelf);
         Assert.True(Go("RaftRower").activeSelf);
         var follow = Get<UnityStandardAssets.Utility.SmoothFollow>("CarCamera");
         Assert.True(follow.enabled);
@@ -139,9 +142,15 @@ public class WorldTests : GameTest
         Host("wait 6");
         Assert.True(Go("LevelCompletePanel").activeSelf);
         Assert.False(Go("RaftGoal").activeSelf);
+        Host("axis Horizontal 1", "wait 3");
+        float yaw = Go("Raft").transform.eulerAngles.y;
+        Assert.True(yaw > 30);
+        Assert.InRange(Go("CarCamera").transform.eulerAngles.y, yaw - 15, yaw);
 
-        Host("axis Vertical 0", "send RaftDoor EnterExitRaft false", "wait 1");
+        Host("axis Vertical 0", "axis Horizontal 0", "send ExitCarDoor_UI enterexit false", "wait 1");
         Assert.True(Go("Player").activeSelf);
+        Assert.True(Go("Controls").activeSelf);
+        Assert.False(Go("ExitCarDoor_UI").activeSelf || Go("LeftStick").activeSelf);
         Assert.False(follow.enabled);
         Assert.False(Go("RaftRower").activeSelf);
     }
@@ -176,8 +185,7 @@ public class WorldTests : GameTest
     [Fact]
     public void J19_NoPickUpWhileCrouching()
     {
-        Get<vTopDownController>("Player").crouch = true;
-        Host("move Player -400 0 0.5", "wait 0.1");
+        Host("key C", "move Player -400 0 0.5", "wait 0.1");
         Assert.False(Go("Action_Button").activeSelf);
         Host("send GameManager ActionButton");
         Assert.False(Player.inDynamicAction);
@@ -203,6 +211,8 @@ public class WorldTests : GameTest
     {
         Host("move Player -500 0 -10", "wait 0.1");
         Host("move Pedestrian1 EscapePoint", "wait 1.2");
+        Assert.True(Go("LevelFailedPanel").activeSelf);
+        Host("move Pedestrian2 EscapePoint", "wait 1.2");
         Assert.True(Go("LevelFailedPanel").activeSelf);
     }
 

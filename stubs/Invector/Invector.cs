@@ -135,11 +135,20 @@ namespace Invector.CharacterController
     }
 }
 
-/// <summary>The player's input component; paused with 0, resumed with 1.</summary>
+/// <summary>The player's input component; paused with 0, resumed with 1. The crouch key (C) toggles crouching.</summary>
 public class vThirdPersonInput : MonoBehaviour
 {
     public bool paused;
     public void PauseGame(int value) => paused = value == 0;
+
+    void Update()
+    {
+        if (!paused && Input.GetKeyDown(KeyCode.C))
+        {
+            var controller = GetComponent<Invector.CharacterController.vTopDownController>();
+            controller.crouch = !controller.crouch;
+        }
+    }
 }
 
 /// <summary>The player camera's follow component.</summary>
