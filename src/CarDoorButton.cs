@@ -26,7 +26,7 @@ public class CarDoorButton : MonoBehaviour {
 		if (currentCar.GetComponent<EnterRaft>())
 			currentCar.GetComponent<EnterRaft>().EnterExitRaft(val);
 		else
-	    currentCar.GetComponent<EnterCar>().EnterExitCar(val);
+			currentCar.GetComponent<EnterCar>().EnterExitCar(val);
     }
 	
 	public void PickCarLock() {
