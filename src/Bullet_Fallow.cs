@@ -5,7 +5,7 @@ public class Bullet_Fallow : MonoBehaviour {
 
 	public float duration = 0.1F;  // Time in second it should take to lerp
 	public EnemyAI_Alternate enemyAI;
-	private Transform initial; // initial transform
+	private Vector3 initial; // initial position
 	private Transform final; // Final transform
 
 	private float startTime;  // Time the lerping started
@@ -28,7 +28,7 @@ public class Bullet_Fallow : MonoBehaviour {
 	public void StartLerp(Transform targetPostion, EnemyAI_Alternate eai) {
 		enemyAI = eai;
 		final = targetPostion;
-		initial = bulletParent.transform;
+		initial = bulletParent.transform.position;
 		GameManager.GM.player_Cam.SetActive (false);
 		GameManager.GM.uicontroller.InGameUI.SetActive (false);
 		GameManager.GM.uicontroller.PointOfObjective_UI.SetActive (false);
@@ -57,7 +57,7 @@ public class Bullet_Fallow : MonoBehaviour {
 			// Progress is elapsed time over duration, so with 0.1 seconds, 0.05 seconds in puts
 			// the bullet halfway.
 			float percentageComplete = timeSinceStarted / duration;
-			bulletParent.transform.position = Vector3.Lerp (initial.position, final.position, percentageComplete);
+			bulletParent.transform.position = Vector3.Lerp (initial, final.position, percentageComplete);
 			if (percentageComplete >= 1.0f)
 			{
 				isLerping = false;

@@ -64,8 +64,7 @@ public class EnterCar : MonoBehaviour {
 	}
 
 	public void OnTriggerExit(Collider col){
-		// Only the Player tag clears the buttons, while entry also reacts to PlayerCar.
-		if(col.gameObject.CompareTag("Player")){
+		if(col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("PlayerCar")){
 			uicontroller.EnterCarDoor_UI.SetActive(false);
 			uicontroller.EnterCarDoor_UI.GetComponent<CarDoorButton>().currentCar = null;
             uicontroller.LockPick_UI.SetActive(false);

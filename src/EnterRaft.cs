@@ -32,7 +32,7 @@ public class EnterRaft : MonoBehaviour {
 	}
 
 	public void OnTriggerExit(Collider col){
-		if(col.gameObject.CompareTag("Player")){
+		if(col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("PlayerCar")){
 			uicontroller.EnterCarDoor_UI.SetActive(false);
 			uicontroller.EnterCarDoor_UI.GetComponent<CarDoorButton>().currentCar = null;
 

@@ -9,9 +9,9 @@ public class HitCam : MonoBehaviour {
 	public Vector3 Zpos;
 	
 	public void UpdatePosition (Transform target) {
-		// Adds 5 units along each of the target's axes to the local position and applies the
-		// result as a world position. An unrotated target gives an offset of (5,5,5).
-		Org = this.transform.localPosition;
+		// Adds 5 units along each of the target's axes to the target's position. An unrotated
+		// target gives an offset of (5,5,5).
+		Org = target.position;
 		Xpos = target.transform.right*5;
 		Ypos = target.transform.up*5;
 		Zpos = target.transform.forward*5;

@@ -19,7 +19,7 @@ public class LerpTime : MonoBehaviour {
 		if(GameManager.GM.player){
 			thirdPersonAnimator = GameManager.GM.player.GetComponent<Invector.vThirdPersonMotor>();
 		}
-		startTime = Time.time;
+		startTime = Time.unscaledTime;
 
 		isLerping = true;
 
@@ -27,9 +27,8 @@ public class LerpTime : MonoBehaviour {
 
 	void Update() {
 		if (isLerping) {
-			// Time.time is scaled, so while Time.timeScale is being lowered the lerp lasts longer
-			// in real seconds.
-			float timeSinceStarted = Time.time - startTime;
+			// Unscaled time, so lowering Time.timeScale does not hold back the lerp itself.
+			float timeSinceStarted = Time.unscaledTime - startTime;
 			float percentCompleted = timeSinceStarted / durationOfLerp;
 
             // With a player present, only the motor's timeScale changes. Otherwise the global

@@ -396,9 +396,9 @@ public class PlayerScript : MonoBehaviour {
 				else
 				{
 					enemiesInSight.RemoveAt(enemiesInSight.IndexOf(g));
-					// Clearing the target here can drop a closer target found earlier in this same
-					// pass. A later live entry can set it again.
-					currentFireTarget = null;
+					// Only a dead target is cleared, so a closer target found earlier in this pass
+					// stays.
+					if(currentFireTarget == g) currentFireTarget = null;
 				}
 			}
 			else if(g.GetComponent<TargetPractice>())
@@ -416,7 +416,7 @@ public class PlayerScript : MonoBehaviour {
 				else
 				{
 					enemiesInSight.RemoveAt(enemiesInSight.IndexOf(g));
-					currentFireTarget = null;
+					if(currentFireTarget == g) currentFireTarget = null;
 				}
 			}
 		}
@@ -516,11 +516,10 @@ public class PlayerScript : MonoBehaviour {
 		{
 			_transform.LookAt(saz.currentTarget.transform);
 			
-			// The two Y angles are compared as raw localEulerAngles in the 0–360 range. Within ±90
-			// degrees means the target faces roughly the same way as the player, which leads to
-			// the knockout from behind. Otherwise the counter knockout is used.
-			if(saz.currentTarget.transform.localEulerAngles.y <= (_transform.localEulerAngles.y+90) && 
-			   saz.currentTarget.transform.localEulerAngles.y >= (_transform.localEulerAngles.y-90))
+			// The two Y angles are compared across the 0/360 wrap. Within ±90 degrees means the
+			// target faces roughly the same way as the player, which leads to the knockout from
+			// behind. Otherwise the counter knockout is used.
+			if(Mathf.Abs(Mathf.DeltaAngle(saz.currentTarget.transform.localEulerAngles.y, _transform.localEulerAngles.y)) <= 90)
 			{
 				KnockOutAttackStart();
 			}
@@ -781,6 +780,7 @@ public class PlayerScript : MonoBehaviour {
 
 					// Needs a currentMeleeWeapon to be equipped.
 					vtdc.SetMeleeAttack_Start(currentMeleeWeapon.MeleeAttack_ID);
+					CancelInvoke("MeleeAttack_End");
 					Invoke("MeleeAttack_End", 2);
 				}
 			}

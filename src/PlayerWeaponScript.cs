@@ -93,9 +93,9 @@ public class PlayerWeaponScript : MonoBehaviour
         }
         if (projectile.GetComponent<GenericExplosion>() && projectile.GetComponent<GenericExplosion>().itemType != GenericExplosion.ItemType.SmokeBomb)
         {
-            // distance 11.5 gives sqrt(9.8 * 10) ≈ 9.9. Below 1.5 the root is of a negative number
-            // and yields NaN.
-            float throwForce = Mathf.Sqrt(9.8f * (distance - 1.5f) / 1f);
+            // distance 11.5 gives sqrt(9.8 * 10) ≈ 9.9. Below 1.5 the force is 0, as the root of a
+            // negative number would be NaN.
+            float throwForce = Mathf.Sqrt(9.8f * Mathf.Max(distance - 1.5f, 0f) / 1f);
             // The origin is tilted up 45° only for this impulse and then levelled again, because
             // Fire raycasts along the same forward.
             fireRaycastOrigin.localRotation = Quaternion.Euler(-45f, 0f, 0f);

@@ -20,7 +20,7 @@ public class PropHealth : MonoBehaviour {
 
 	/// <summary>
 	/// Each hit above 1 health takes 25 and plays effects; the prop only breaks on a later call
-	/// once health is 0 or below, so 100 health needs four hits and a fifth call to break.
+	/// once health is 1 or below, so 100 health needs four hits and a fifth call to break.
 	/// </summary>
 	public void GetDamage(){
 		if (!isDestroyed) {
@@ -28,7 +28,7 @@ public class PropHealth : MonoBehaviour {
 				propHealth += -25f;
 				Instantiate (hitParticle, transform.position + particleOffset, Quaternion.identity);
 				GetComponent<AudioSource> ().PlayOneShot (hitSound);
-			} else if (propHealth <= 0 && !isDestroyed) {
+			} else if (propHealth <= 1f && !isDestroyed) {
 				propHealth = 0;
 				isDestroyed = true;
 				GetComponent<TweenRotation> ().enabled = true;

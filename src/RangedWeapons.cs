@@ -27,7 +27,7 @@ public class RangedWeapons : MonoBehaviour {
 
 	/// <summary>
 	/// If several weapons are owned, the last one in the list ends up equipped, and earlier ones
-	/// stay active.
+	/// are put away.
 	/// </summary>
 	public void EquipRangedWeapon(){
 		if (eai.Current_Attack_Type != EnemyAI_Alternate.ATTACK_TYPE.RangedWeapon) {
@@ -36,6 +36,7 @@ public class RangedWeapons : MonoBehaviour {
 
 		for (int i = 0; i < AvailableRangedWeapons.Count; i++) {
 			if (AvailableRangedWeapons [i].hasWeapon) {
+				if (Current_Equipped_Weapon) Current_Equipped_Weapon.gameObject.SetActive (false);
 				Current_Equipped_Weapon = AvailableRangedWeapons [i];
 				Current_Equipped_Weapon.gameObject.SetActive (true);
 				// The agent stops at weapon range so the enemy fires from distance rather than
@@ -87,7 +88,8 @@ public class RangedWeapons : MonoBehaviour {
 				}
 			}
 		}
-		// Current_Equipped_Weapon is read here even when the check above found none.
+		// With no weapon equipped there is no burst to count.
+		if(!Current_Equipped_Weapon) yield break;
 		if(Current_Equipped_Weapon.remainingBurst > 0){
 			yield return new WaitForSeconds (Current_Equipped_Weapon.fireRate);
 			StartCoroutine ("FireWeapon");

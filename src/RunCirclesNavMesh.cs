@@ -47,6 +47,7 @@ public class RunCirclesNavMesh : MonoBehaviour {
 		}
 		previousWaypoint = 0;
 		currentWaypoint = 0;
+		triggerHit = false;
 		nma.speed = speed;
 		nmaStoppingDistance = nma.stoppingDistance;
 		// The agent's own stopping distance is kept in nmaStoppingDistance while the route uses 1.
@@ -73,7 +74,7 @@ public class RunCirclesNavMesh : MonoBehaviour {
 						currentWaypoint = 0;
 					}
 					aicc.target = waypoint [currentWaypoint].transform;
-					StartCoroutine (ResetTriggerHit ());
+					if (gameObject.activeInHierarchy) StartCoroutine (ResetTriggerHit ());
 				}
 			} else {
 				if (!triggerHit) {
@@ -97,7 +98,7 @@ public class RunCirclesNavMesh : MonoBehaviour {
 							gameObject.SetActive (false);
 						}
 						aicc.target = null;
-						StartCoroutine (ResetTriggerHit ());
+						if (gameObject.activeInHierarchy) StartCoroutine (ResetTriggerHit ());
 						this.enabled = false;
 						// At the end of a one-way route the body is made kinematic so it stays
 						// where it stopped.

@@ -224,13 +224,13 @@ public class UIController : MonoBehaviour {
     public void LoadNextLevel()
     {
         GetComponent<AudioSource>().PlayOneShot(buttonPress);
-        // Scene 10 is the last level: this starts the return to scene 0, yet Loading also starts
-        // and asks for scene 11, so both loads race.
+        // Scene 10 is the last level: it returns to scene 0 instead of loading the next scene.
         if (Application.loadedLevel == 10)
         {
             StartCoroutine("GameFinishLoading");
         }
-        StartCoroutine("Loading");
+        else
+            StartCoroutine("Loading");
     }
 
     public System.Collections.IEnumerator Loading()

@@ -110,6 +110,10 @@ public class CombatTests : GameTest
         Sneak(130, -9);
         Host("send GameManager Throw", "wait 2");
         Assert.Equal(40, Health("EnemyRanged"));
+        Sneak(130, -1);
+        Host("send GameManager Throw", "wait 0.7");
+        Assert.Equal(-0.1f, Object.FindObjectOfType<GenericExplosion>().transform.position.z, 1);
+        Wait(1.5f);
 
         var enemy = Get<EnemyAI_Alternate>("EnemyMelee");
         Host("send GameManager SwitchThrowableWeapon");
@@ -160,6 +164,13 @@ public class CombatTests : GameTest
         Wait(5);
         Assert.True(Get<vTopDownController>("Player").receiveLeftStickInput);
         Assert.Null(Player.saz.currentTarget);
+
+        Load(1);
+        Wait(1);
+        Go("EnemyRanged").transform.eulerAngles = new Vector3(0, 350, 0);
+        Sneak(130, -1.5f);
+        Host("send GameManager SpecialAttack", "wait 0.1");
+        Assert.True(Get<Animator>("EnemyRanged").GetCurrentAnimatorStateInfo(0).IsName("GetKnockOutAnim1"));
     }
 
     [Fact]
@@ -189,6 +200,18 @@ public class CombatTests : GameTest
         Assert.False(Get<Rigidbody>("EnemyRanged").isKinematic);
         Host("move Player 0 0 0", "wait 0.2");
         Assert.False(ranged.enabled);
+    }
+
+    [Fact]
+    public void J20_PatrolHiddenAtTheEndOfALapWalksOnWhenShownAgain()
+    {
+        var enemy = Go("EnemyMelee");
+        enemy.GetComponent<RunCirclesNavMesh>().destroy = true;
+        Wait(8);
+        Assert.False(enemy.activeSelf);
+        enemy.SetActive(true);
+        Wait(10);
+        Assert.True(enemy.transform.position.z < -2);
     }
 
     [Fact]

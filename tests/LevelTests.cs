@@ -95,6 +95,9 @@ public class LevelTests : GameTest
         Assert.Equal("3 / 3", Get<Text>("PeopleText").text);
         Wait(2.1f);
         Assert.True(Go("LevelCompletePanel").activeSelf);
+        string output = Host("move Player Cash", "wait 2.2");
+        Assert.Equal(600f, GM.cashEarned);
+        Assert.DoesNotContain("ShowInterstitial 4", output);
     }
 
     [Theory]
@@ -114,8 +117,9 @@ public class LevelTests : GameTest
     public void J8_LastLevelReturnsToMenu_RestartAndMainMenu()
     {
         Load(10);
-        Host("send UIController LoadNextLevel", "wait 12");
+        string output = Host("send UIController LoadNextLevel", "wait 12");
         Assert.Equal(0, Application.loadedLevel);
+        Assert.DoesNotContain("ShowInterstitial 1", output);
         Load(4);
         Host("send UIController Restart", "wait 0.1");
         Assert.Equal(4, Application.loadedLevel);

@@ -75,6 +75,8 @@ public class MissionTests : GameTest
     public void J24_TimerFailsAtZeroOnceUnlessStopped()
     {
         var timer = Go("MissionTimer");
+        int failed = 0;
+        timer.GetComponent<Timer>().levelFailedEvent.AddListener(() => failed++);
         timer.GetComponent<Timer>().TimeRemaining = 2;
         timer.SetActive(true);
         Wait(4.2f);
@@ -82,6 +84,7 @@ public class MissionTests : GameTest
         Assert.True(Go("LevelFailedPanel").activeSelf);
         Wait(3);
         Assert.True(Go("LevelFailedPanel").activeSelf);
+        Assert.Equal(1, failed);
 
         Load(1);
         var stopped = Go("MissionTimer");
@@ -250,6 +253,18 @@ public class MissionTests : GameTest
         Assert.True(posed.GetCurrentAnimatorStateInfo(1).IsName("Null"));
         Assert.True(posed.GetCurrentAnimatorStateInfo(2).IsName("Aim"));
         Assert.Equal(0.5f, posed.speed);
+    }
+
+    [Fact]
+    public void J27_TimeLerpEndsWithoutAPlayer()
+    {
+        Object.Destroy(Go("Player"));
+        Wait(0.1f);
+        var lerp = Get<LerpTime>("TimeLerper");
+        lerp.StartLerp(1, 0, 1);
+        Wait(1.1f);
+        Assert.False(lerp.isLerping);
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]

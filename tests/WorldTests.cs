@@ -126,6 +126,11 @@ public class WorldTests : GameTest
     [Fact]
     public void J13_RaftDrivesFromTheStickToTheGoal()
     {
+        Host("move Car RaftDoor", "wait 0.1");
+        Assert.True(Go("EnterCarDoor_UI").activeSelf);
+        Host("move Car -200 0 0", "wait 0.1");
+        Assert.False(Go("EnterCarDoor_UI").activeSelf);
+
         Host("move Player RaftDoor", "wait 0.1");
         Assert.True(Go("EnterCarDoor_UI").activeSelf);
         Host("send EnterCarDoor_UI enterexit true", "wait 1");
