@@ -25,9 +25,9 @@ public class Bullet_Fallow : MonoBehaviour {
 	/// <summary>
 	/// Starts the slow-motion bullet shot: hides the player view and slows time to 0.001.
 	/// </summary>
-	public void StartLerp(Transform targetPostion, EnemyAI_Alternate eai) {
+	public void StartLerp(Transform target, EnemyAI_Alternate eai) {
 		enemyAI = eai;
-		final = targetPostion;
+		final = target;
 		initial = bulletParent.transform.position;
 		GameManager.GM.player_Cam.SetActive (false);
 		GameManager.GM.uicontroller.InGameUI.SetActive (false);

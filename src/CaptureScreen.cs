@@ -4,9 +4,9 @@ public class CaptureScreen : MonoBehaviour
 {
 
 	// Use this for initialization
-    private int num;
+    private int screenshotNumber;
 	void Start () {
-	    num = PlayerPrefs.GetInt("Screenshot",1);
+	    screenshotNumber = PlayerPrefs.GetInt("Screenshot",1);
 	}
 	
 	// Update is called once per frame
@@ -16,8 +16,8 @@ public class CaptureScreen : MonoBehaviour
         {
             // A factor of 4 renders at four times screen resolution. The counter is saved so later
             // runs keep numbering instead of overwriting files.
-            Application.CaptureScreenshot("Screenshot" + num++ + ".png", 4);
-            PlayerPrefs.SetInt("Screenshot",num);
+            Application.CaptureScreenshot("Screenshot" + screenshotNumber++ + ".png", 4);
+            PlayerPrefs.SetInt("Screenshot",screenshotNumber);
         }
 	}
 }

@@ -399,10 +399,10 @@ public class GameManager : MonoBehaviour
     public GameObject hitCamPrefab;
     public GameObject  CurrentPicked;
 
-    public void CreateHitCam(Transform Obj )
+    public void CreateHitCam(Transform target)
     {
-         GameObject Instance = Instantiate(hitCamPrefab, Obj.position, Obj.rotation);
-        Instance.GetComponent<HitCam>().UpdatePosition(Obj);
+         GameObject hitCam = Instantiate(hitCamPrefab, target.position, target.rotation);
+        hitCam.GetComponent<HitCam>().UpdatePosition(target);
     }
 
 

@@ -9,15 +9,15 @@ public class LerpTime : MonoBehaviour {
 
 	public bool isLerping;
 
-	Invector.vThirdPersonMotor thirdPersonAnimator;
+	Invector.vThirdPersonMotor thirdPersonMotor;
 
-	public void StartLerp(float initiaValue, float finalValue, float duration) {
-		initialTimeScale = initiaValue;
+	public void StartLerp(float initialValue, float finalValue, float duration) {
+		initialTimeScale = initialValue;
 		finalTimeScale = finalValue;
 		durationOfLerp = duration;
 
 		if(GameManager.GM.player){
-			thirdPersonAnimator = GameManager.GM.player.GetComponent<Invector.vThirdPersonMotor>();
+			thirdPersonMotor = GameManager.GM.player.GetComponent<Invector.vThirdPersonMotor>();
 		}
 		startTime = Time.unscaledTime;
 
@@ -35,7 +35,7 @@ public class LerpTime : MonoBehaviour {
             // Time.timeScale does.
             if (GameManager.GM.player)
             {
-                thirdPersonAnimator.timeScale = Mathf.Lerp(initialTimeScale, finalTimeScale, percentCompleted);
+                thirdPersonMotor.timeScale = Mathf.Lerp(initialTimeScale, finalTimeScale, percentCompleted);
             }
             else
             {

@@ -18,11 +18,11 @@ public class RandomBombPlace : MonoBehaviour
 		{
 			// Picks a position in notSelected and moves the van index stored there into selected.
 			// From {0,1,2,3}, position 2 gives van 2 a bomb.
-			int add = Random.Range (0, notSelected.Count);
-			if (add < notSelected.Count)
-				add = notSelected [add];
-			notSelected.Remove (add);
-			selected.Add (add);
+			int vanIndex = Random.Range (0, notSelected.Count);
+			if (vanIndex < notSelected.Count)
+				vanIndex = notSelected [vanIndex];
+			notSelected.Remove (vanIndex);
+			selected.Add (vanIndex);
 		}
 		ActivateBomb ();
 	}

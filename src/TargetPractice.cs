@@ -4,10 +4,10 @@ public class TargetPractice : MonoBehaviour {
 
 	public bool isDead;
 	public bool increaseScore;
-	Transform T;
+	Transform _transform;
 
 	public void Start() {
-			T = transform;
+			_transform = transform;
 	}
 
 	public void TargetHit () {
@@ -30,7 +30,7 @@ public class TargetPractice : MonoBehaviour {
                 GetComponent<OnEnemyDeadAlternate>().EnemyDead();
             }
 
-            GameManager.GM.CreateHitCam(T);
+            GameManager.GM.CreateHitCam(_transform);
             // Untagged afterwards, so tag-based checks no longer match it.
             tag = "Untagged";
         }

@@ -14,7 +14,7 @@ public class TrafficPool : MonoBehaviour
     public int amountToPool;
     public GameObject poolStartPos;
 
-    private int temp;
+    private int prefabIndex;
     void Awake()
     {
         // If more than one pool exists, the last to wake wins.
@@ -26,10 +26,10 @@ public class TrafficPool : MonoBehaviour
         // Prefabs are used in turn. Three prefabs and amountToPool 7 give A B C A B C A.
         for (int i = 0; i < amountToPool; i++)
         {
-            GameObject go = Instantiate(objectsToPool[temp], transform.position, transform.rotation) as GameObject;
-            temp++;
-            if (temp >= objectsToPool.Length)
-                temp = 0;
+            GameObject go = Instantiate(objectsToPool[prefabIndex], transform.position, transform.rotation) as GameObject;
+            prefabIndex++;
+            if (prefabIndex >= objectsToPool.Length)
+                prefabIndex = 0;
             // Parenting puts PooledTrack's local z range of 0 to 100 in this object's space.
             go.transform.parent = transform;
             go.SetActive(false);
@@ -52,12 +52,12 @@ public class TrafficPool : MonoBehaviour
     }
     public void Shoot(float moveDelta, float lanePosition)
     {
-        GameObject pooledBullet = GetPooledObject();
-        if (pooledBullet != null)
+        GameObject pooledCar = GetPooledObject();
+        if (pooledCar != null)
         {
             // Lane x and carried overshoot z are local. y comes from poolStartPos's world height.
-            pooledBullet.transform.localPosition = new Vector3(lanePosition, poolStartPos.transform.position.y, moveDelta);
-            pooledBullet.SetActive(true);
+            pooledCar.transform.localPosition = new Vector3(lanePosition, poolStartPos.transform.position.y, moveDelta);
+            pooledCar.SetActive(true);
         }
     }
     public void InitialTracks()

@@ -5,15 +5,15 @@ using ConsoliDLL;
 public class exit : MonoBehaviour {
 	public GameObject ExitPanel;
 	public bool exitcall,closepanel;
-	public static GameObject instanc;
+	public static GameObject instance;
 	/// <summary>
 	/// The first instance survives scene loads, and later copies destroy themselves, so only one
 	/// object handles Escape.
 	/// </summary>
 	void Start () {
-		if (instanc == null) {
+		if (instance == null) {
 			DontDestroyOnLoad (gameObject);
-			instanc = gameObject;
+			instance = gameObject;
 		} else {
 			Destroy (gameObject);
 		}

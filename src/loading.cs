@@ -17,12 +17,12 @@ public class loading : MonoBehaviour {
 		// When selectionshow is set, the disclaimer sequence is skipped and level selection opens
 		// directly.
 		if(!MainMenuController.selectionshow)
-			StartCoroutine (st ());
+			StartCoroutine (ShowDisclaimer ());
 		else
 			StartCoroutine (DirectLS());
 		fadePanel.GetComponent<PlayUIAnim> ().PlayAnim ();
 	}
-	IEnumerator st()
+	IEnumerator ShowDisclaimer()
 	{
 		// Timeline: 5 s of disclaimer, then 1 s, 4 s and 2 s of fades, so the main menu appears
 		// about 12 s after Start.
