@@ -74,9 +74,7 @@ public class CutSceneFireController : MonoBehaviour {
         if(lookPlayer)
         {
 
-            Vector3 targetPos = new Vector3(transform.position.x, transform.position.y,
-            transform.position.z);
-            Vector3 direction = targetPos - _enemy.transform.position;
+            Vector3 direction = transform.position - _enemy.transform.position;
 
             Quaternion rotation = Quaternion.LookRotation(direction);
             // Covers 10% of the remaining angle each frame, so the turn eases in.

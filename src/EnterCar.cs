@@ -104,9 +104,9 @@ public class EnterCar : MonoBehaviour {
             // Enables every MonoBehaviour on the car, so scripts meant to stay off must live on
             // other objects.
             var scripts = car.GetComponents<MonoBehaviour>();
-            foreach(var child in scripts)
+            foreach(var script in scripts)
             {
-                child.enabled = true;
+                script.enabled = true;
             }
 		}
 
@@ -127,9 +127,9 @@ public class EnterCar : MonoBehaviour {
             // logic.
             car.GetComponent<Rigidbody>().isKinematic = true;
             var scripts = car.GetComponents<MonoBehaviour>();
-            foreach (var child in scripts)
+            foreach (var script in scripts)
             {
-                child.enabled = false;
+                script.enabled = false;
             }
             gm.player_Cam.GetComponent<Camera> ().enabled = true;
             gm.player_Cam.GetComponent<AudioListener>().enabled = true;

@@ -168,17 +168,16 @@ public class GameManager : MonoBehaviour
         {
             if (currentItem.Item_Type == vHealthItem.ItemType.Health)
             {
-                vCharacter temp3 = player.GetComponent<vCharacter>();
-                float temp4 = temp3.currentHealth + currentItem.value;
+                vCharacter character = player.GetComponent<vCharacter>();
 
                 // Health is only bought while below max. The added value is not clamped, so
                 // current health can end above maxHealth.
-                if (temp3.currentHealth < temp3.maxHealth)
+                if (character.currentHealth < character.maxHealth)
                 {
                     HealthConsumed++;
-                    temp3.currentHealth += currentItem.value;
+                    character.currentHealth += currentItem.value;
 
-                    currentItem.hud.GetComponent<vHUDController>().GetHealth(temp3.currentHealth);
+                    currentItem.hud.GetComponent<vHUDController>().GetHealth(character.currentHealth);
                     RemoveCash(currentItem.item_cost);
                     currentItem.GetComponent<AudioSource>().Play();
                     currentItem.GetComponent<Collider>().enabled = false;

@@ -12,9 +12,9 @@ public class HitCam : MonoBehaviour {
 		// Adds 5 units along each of the target's axes to the target's position. An unrotated
 		// target gives an offset of (5,5,5).
 		Org = target.position;
-		Xpos = target.transform.right*5;
-		Ypos = target.transform.up*5;
-		Zpos = target.transform.forward*5;
+		Xpos = target.right*5;
+		Ypos = target.up*5;
+		Zpos = target.forward*5;
 		
 		Offset = Xpos+Ypos+Zpos;
 		NewPos = Org + Offset;

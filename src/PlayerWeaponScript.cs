@@ -86,7 +86,7 @@ public class PlayerWeaponScript : MonoBehaviour
 
     public void ThrowBladeAttack(float distance)
     {
-        GameObject projectile = Instantiate(projectileWeapon_prefab, fireRaycastOrigin.transform.position, fireRaycastOrigin.transform.rotation) as GameObject;
+        GameObject projectile = Instantiate(projectileWeapon_prefab, fireRaycastOrigin.position, fireRaycastOrigin.rotation);
         if (projectile.GetComponent<NinjaBlades>())
         {
             projectile.GetComponent<Rigidbody>().velocity = projectile.transform.forward * 20f;
@@ -95,7 +95,7 @@ public class PlayerWeaponScript : MonoBehaviour
         {
             // distance 11.5 gives sqrt(9.8 * 10) ≈ 9.9. Below 1.5 the force is 0, as the root of a
             // negative number would be NaN.
-            float throwForce = Mathf.Sqrt(9.8f * Mathf.Max(distance - 1.5f, 0f) / 1f);
+            float throwForce = Mathf.Sqrt(9.8f * Mathf.Max(distance - 1.5f, 0f));
             // The origin is tilted up 45° only for this impulse and then levelled again, because
             // Fire raycasts along the same forward.
             fireRaycastOrigin.localRotation = Quaternion.Euler(-45f, 0f, 0f);

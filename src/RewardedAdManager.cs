@@ -25,7 +25,7 @@ public class RewardedAdManager : MonoBehaviour {
     }
     public void ShowRewardedAd(int type)
     {
-        rewardType = (RewardedAdManager.RewardType)type;
+        rewardType = (RewardType)type;
     }
 
     /// <summary>
@@ -35,10 +35,10 @@ public class RewardedAdManager : MonoBehaviour {
     public IEnumerator GiveReward()
     {
         yield return new WaitForSeconds(1);
-        if (isAdAvailable && rewardType == RewardedAdManager.RewardType.isMoney)
+        if (isAdAvailable && rewardType == RewardType.isMoney)
         {
             gm.AddCash(50);
-            rewardType = RewardedAdManager.RewardType.none;
+            rewardType = RewardType.none;
             isAdAvailable = false;
         }
     }

@@ -26,7 +26,7 @@ public class TrafficPool : MonoBehaviour
         // Prefabs are used in turn. Three prefabs and amountToPool 7 give A B C A B C A.
         for (int i = 0; i < amountToPool; i++)
         {
-            GameObject go = Instantiate(objectsToPool[prefabIndex], transform.position, transform.rotation) as GameObject;
+            GameObject go = Instantiate(objectsToPool[prefabIndex], transform.position, transform.rotation);
             prefabIndex++;
             if (prefabIndex >= objectsToPool.Length)
                 prefabIndex = 0;
