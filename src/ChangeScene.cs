@@ -22,7 +22,7 @@ public class ChangeScene : MonoBehaviour {
 		city.SetActive (false);
 		club.SetActive (true);
 		// Club uses full white ambient light; the city path restores its warmer tone.
-		RenderSettings.ambientLight = new Color (1f, 1f, 1f);
+		RenderSettings.ambientLight = Color.white;
 		GameManager.GM.player.transform.position = clubOffset.position;
 		GameManager.GM.FadeFromBlack ();
 	}

@@ -90,7 +90,7 @@ public class EnterCar : MonoBehaviour {
 			// reattaching it to the car.
 			gm.minimapCam.transform.parent = null;
 			gm.minimapCam.transform.parent = car.transform;
-			gm.minimapCam.transform.localPosition = new Vector3(0, 0, 0);
+			gm.minimapCam.transform.localPosition = Vector3.zero;
 			// Straight overhead view centred on the car; the on-foot setting uses 15 units ahead
 			// at 34 degrees instead.
 			gm.minimapCam.transform.localEulerAngles = new Vector3(90, 0,0);

@@ -55,7 +55,7 @@ public class EnterRaft : MonoBehaviour {
 		gm.minimapCam.GetComponent<miniCameraScript>().MiniMapTarget = car.transform.FindChild("CameraFollowTransform");
 		gm.minimapCam.transform.parent = null;
 		gm.minimapCam.transform.parent = car.transform;
-		gm.minimapCam.transform.localPosition = new Vector3(0, 0, 0);
+		gm.minimapCam.transform.localPosition = Vector3.zero;
 		gm.minimapCam.transform.localEulerAngles = new Vector3(90, 0,0);
 		for(int i = 0; i < raftControllers.Length; i++) {
 			// Unlike EnterCar, null entries are not skipped here or in the list loops below.

@@ -100,7 +100,7 @@ public class PlayerWeaponScript : MonoBehaviour
             // Fire raycasts along the same forward.
             fireRaycastOrigin.localRotation = Quaternion.Euler(-45f, 0f, 0f);
             projectile.GetComponent<Rigidbody>().AddForce(fireRaycastOrigin.forward * throwForce, ForceMode.Impulse);
-            fireRaycastOrigin.localRotation = Quaternion.Euler(0f, 0f, 0f);
+            fireRaycastOrigin.localRotation = Quaternion.identity;
         }
         roundLeft--;
         // Throwables use their own label, and unlike Fire this count is not written to
