@@ -47,13 +47,11 @@ public class SpecialAttackZoneScript : MonoBehaviour
             // nothing is offered during a dynamic action or while crouched.
             if (col.gameObject.name.Contains("D_"))
             {
+                if (interactionType != InteractionType.allowPick && !Player_parent.GetComponent<PlayerScript>().inDynamicAction && !Player_parent.GetComponent<PlayerScript>().vtdc.crouch)
                 {
-                    if (interactionType != InteractionType.allowPick && !Player_parent.GetComponent<PlayerScript>().inDynamicAction && !Player_parent.GetComponent<PlayerScript>().vtdc.crouch)
-                    {
-                        interactionType = InteractionType.allowPick;
-                        Action_button.gameObject.SetActive(true);
-                        currentTarget_Dynamic = col.gameObject;
-                    }
+                    interactionType = InteractionType.allowPick;
+                    Action_button.gameObject.SetActive(true);
+                    currentTarget_Dynamic = col.gameObject;
                 }
             }
         }
@@ -62,10 +60,8 @@ public class SpecialAttackZoneScript : MonoBehaviour
     {
         if (col.gameObject == currentTarget)
         {
-            {
-                currentTarget = null;
-                Special_button.interactable = false;
-            }
+            currentTarget = null;
+            Special_button.interactable = false;
         }
 
         // Leaving any "D_" object clears the pick, not only currentTarget_Dynamic. It is never
