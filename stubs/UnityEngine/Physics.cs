@@ -67,27 +67,21 @@ namespace UnityEngine
         Vector3 force, torque;
 
         public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
-        public void AddForce(Vector3 f, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: force += f / mass; break;
-                case ForceMode.Acceleration: force += f; break;
-                case ForceMode.Impulse: velocity += f / mass; break;
-                default: velocity += f; break;
-            }
-        }
+        public void AddForce(Vector3 f, ForceMode mode) => Add(f, mode, ref force, ref velocity);
         public void AddRelativeForce(Vector3 f) => AddForce(transform.rotation * f, ForceMode.Force);
         public void AddRelativeForce(Vector3 f, ForceMode mode) => AddForce(transform.rotation * f, mode);
         public void AddTorque(Vector3 t) => AddTorque(t, ForceMode.Force);
-        public void AddTorque(Vector3 t, ForceMode mode)
+        public void AddTorque(Vector3 t, ForceMode mode) => Add(t, mode, ref torque, ref angularVelocity);
+
+        /// <summary>Force and Acceleration build up for the next step; Impulse and VelocityChange change the speed at once.</summary>
+        void Add(Vector3 v, ForceMode mode, ref Vector3 pending, ref Vector3 speed)
         {
             switch (mode)
             {
-                case ForceMode.Force: torque += t / mass; break;
-                case ForceMode.Acceleration: torque += t; break;
-                case ForceMode.Impulse: angularVelocity += t / mass; break;
-                default: angularVelocity += t; break;
+                case ForceMode.Force: pending += v / mass; break;
+                case ForceMode.Acceleration: pending += v; break;
+                case ForceMode.Impulse: speed += v / mass; break;
+                default: speed += v; break;
             }
         }
         public void AddRelativeTorque(Vector3 t) => AddTorque(transform.rotation * t, ForceMode.Force);
